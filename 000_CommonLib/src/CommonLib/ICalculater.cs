@@ -1,0 +1,7 @@
+namespace CommonLib
+{
+    public interface ICalculater
+    {
+        int Calc(int a, int b);
+    }
+}

@@ -1,0 +1,7 @@
+namespace CommonLib
+{
+    public interface IStringTool
+    {
+        string Combin(string a, string b);
+    }
+}
