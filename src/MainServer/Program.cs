@@ -35,11 +35,8 @@ namespace MainServer {
                         Console.WriteLine();
                         break;
                     case "reload_and_run_calc":
-                        bool reloaded;
-
                         AppDomain newAppDomain;
-                        reloaded = ReloadDomain(out newAppDomain);
-                        if(reloaded){
+                        if(ReloadDomain(out newAppDomain)){
                             var newProcessor = ( ICalculater )newAppDomain.CreateInstanceAndUnwrap( "Module1", "Module1.Calculater" );
                             newProcessor.Calc( a, b );
                         }
