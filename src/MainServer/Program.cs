@@ -1,7 +1,6 @@
 using System;
 
 using System.IO;
-using System.Runtime.Remoting;
 using CommonLib;
 
 namespace MainServer {
